@@ -457,7 +457,7 @@ namespace CSETWebCore.DataLayer.Model
 
         public virtual async Task<List<GetAnswerDistribMaturityResult>> GetAnswerDistribMaturityAsync(int? assessment_id, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
         {
-                var parameterreturnValue = new SqlParameter
+            var parameterreturnValue = new SqlParameter
             {
                 ParameterName = "returnValue",
                 Direction = ParameterDirection.Output,
@@ -474,19 +474,16 @@ namespace CSETWebCore.DataLayer.Model
                 parameterreturnValue,
             };
 
-
             // Unlike the other methods, the result is held in a named local. The order is the
             // same: run the query, then read the return code, then return the rows.
             var sqlResult = await this._context
                 .SqlQueryAsync<GetAnswerDistribMaturityResult>("EXEC @returnValue = [dbo].[GetAnswerDistribMaturity] @assessment_id = @assessment_id", _sqlParameters, cancellationToken);
-
 
             // Set only after the list has been fully read, because SQL Server sends output values
             // after the result set.
             returnValue?.SetValue(parameterreturnValue.Value);
 
             return sqlResult;
-
         }
     }
 }
