@@ -468,7 +468,7 @@ namespace CSETWebCore.DataLayer.Model
                 new SqlParameter
                 {
                     ParameterName = "assessment_id",
-                    Value = assessment_id ?? (object)DBNull.Value,
+                    Value = assessment_id ?? Convert.DBNull,
                     SqlDbType = SqlDbType.Int,
                 },
                 parameterreturnValue,
